@@ -92,23 +92,6 @@ public class RunClock : MonoBehaviour {
 		}
 
 		
-		// currenthour, am and pm are only refreshed further down, so the alarm check below
-		// compares against the values from the previous frame.
-		currentmins = System.DateTime.Now.Minute;
-
-		//if this is the alarm time fire the alarm
-		if (!alarmset && alarmisset && alarmhour == currenthour && alarmmins == currentmins && alarmam == am && alarmpm == pm) {
-			// The key joins month, day, year, hour and minute with no separators, so it changes
-			// once per clock minute; lastalarm keeps the alarm from refiring within the same
-			// minute after it is dismissed.
-			currentalarm = (System.Convert.ToString(System.DateTime.Now.Month) + System.Convert.ToString(System.DateTime.Now.Day) + System.Convert.ToString(System.DateTime.Now.Year) + System.Convert.ToString(System.DateTime.Now.Hour) + System.Convert.ToString(System.DateTime.Now.Minute));
-			if (currentalarm != lastalarm){
-				alarming = true;
-				lastalarm = (System.Convert.ToString(System.DateTime.Now.Month) + System.Convert.ToString(System.DateTime.Now.Day) + System.Convert.ToString(System.DateTime.Now.Year) + System.Convert.ToString(System.DateTime.Now.Hour) + System.Convert.ToString(System.DateTime.Now.Minute));
-			}
-
-		}
-	
 		//Translating the time from 24hr clock to 12hr clock
 		//if anything other than 0-12, take 12 away from the 24hr clock
 		//if 0-12, let it run
@@ -137,6 +120,21 @@ public class RunClock : MonoBehaviour {
 			pm = false;
 		} 
 
+		currentmins = System.DateTime.Now.Minute;
+
+		//if this is the alarm time fire the alarm
+		if (!alarmset && alarmisset && alarmhour == currenthour && alarmmins == currentmins && alarmam == am && alarmpm == pm) {
+			// The key joins month, day, year, hour and minute with no separators, so it changes
+			// once per clock minute; lastalarm keeps the alarm from refiring within the same
+			// minute after it is dismissed.
+			currentalarm = (System.Convert.ToString(System.DateTime.Now.Month) + System.Convert.ToString(System.DateTime.Now.Day) + System.Convert.ToString(System.DateTime.Now.Year) + System.Convert.ToString(System.DateTime.Now.Hour) + System.Convert.ToString(System.DateTime.Now.Minute));
+			if (currentalarm != lastalarm){
+				alarming = true;
+				lastalarm = (System.Convert.ToString(System.DateTime.Now.Month) + System.Convert.ToString(System.DateTime.Now.Day) + System.Convert.ToString(System.DateTime.Now.Year) + System.Convert.ToString(System.DateTime.Now.Hour) + System.Convert.ToString(System.DateTime.Now.Minute));
+			}
+
+		}
+	
 				//If the alarm is set, it changest the backgroundsprite per am or pm and the alarm on or not
 		if (alarmset == true) {
 			if (alarmam == true & alarmisset == false) {

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -45,6 +46,19 @@ public class ClockTests {
 
 	static int TwelveHour (DateTime time) {
 		return (time.Hour + 11) % 12 + 1;
+	}
+
+	// Switches the alarm on at now, clear of a minute turning over.
+	void AlarmNow () {
+		while (DateTime.Now.Second == 59) {
+			Thread.Sleep (100);
+		}
+		DateTime now = DateTime.Now;
+		RunClock.alarmisset = true;
+		RunClock.alarmhour = TwelveHour (now);
+		RunClock.alarmmins = now.Minute;
+		RunClock.alarmpm = now.Hour >= 12;
+		RunClock.alarmam = !RunClock.alarmpm;
 	}
 
 	// Starts the program as a user would, types the input and returns what it printed.
@@ -210,5 +224,38 @@ public class ClockTests {
 		Assert.Empty (Heard ());
 		string shown = Run (Environment.GetEnvironmentVariable ("PLAYERPREFS_FILE"), "alarmclock");
 		Assert.Contains ("face: ALARMPMSET | line1 off | " + AlarmPad + "09  " + RunClock.alarmmins.ToString ("00") + " |", shown);
+	}
+
+	[Fact]
+	public void AlarmRingsAtItsTimeAndRepeatsEveryOneAndAHalfSecondsUntilTheEditorOpens () {
+		Start (true);
+		AlarmNow ();
+		scene.Frame (0f);
+		Assert.True (RunClock.alarming);
+		scene.Frame (1.5f);
+		Assert.Empty (Heard ());
+		scene.Frame (0f);
+		Assert.Equal (new[] { "sound: alarmsound" }, Heard ());
+		scene.Press ("alarmclock");
+		Heard ();
+		scene.Frame (1.5f);
+		scene.Frame (0f);
+		Assert.Empty (Heard ());
+	}
+
+	[Fact]
+	public void SetStopsTheRingingAndSwitchesTheAlarmOffOnlyFromTheEditor () {
+		Start (true);
+		AlarmNow ();
+		scene.Frame (0f);
+		scene.Press ("set");
+		Assert.Equal (new[] { "sound: slackersound" }, Heard ());
+		Assert.True (RunClock.alarmisset && !RunClock.alarming);
+		scene.Frame (0f);
+		Assert.False (RunClock.alarming);
+		RunClock.alarming = true;
+		scene.Press ("alarmclock");
+		scene.Press ("set");
+		Assert.False (RunClock.alarming || RunClock.alarmisset);
 	}
 }
