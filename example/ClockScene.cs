@@ -95,8 +95,9 @@ public class ClockScene {
 			}
 			scene.Frame ((float) sinceLastFrame.Elapsed.TotalSeconds);
 			sinceLastFrame.Restart ();
-			if (scene.Describe () != shown) {
-				shown = scene.Describe ();
+			string face = scene.Describe ();
+			if (face != shown) {
+				shown = face;
 				Console.WriteLine (shown);
 			}
 			Thread.Sleep (16);
