@@ -105,18 +105,17 @@ public class buttonpress : MonoBehaviour {
 	/// edit mode it also switches the alarm off.
 	/// </summary>
 	public void set() {
-		bool isOn = true;
 		if (RunClock.alarmisset == false) {		//if alarm isnt on, turn it on
 			audio.PlayOneShot (shutdownsound, 8f);
 			RunClock.alarmisset = true;
-		} else if (RunClock.alarmisset == isOn && RunClock.alarming == false) {	//if the alarm is on, but no alarm hasnt fired, shut it off
+		} else if (RunClock.alarmisset == true && RunClock.alarming == false) {	//if the alarm is on, but no alarm hasnt fired, shut it off
 			audio.PlayOneShot (shutdownsound, 8f);
 			RunClock.alarmisset = false;
-		} else if (RunClock.alarmisset == isOn && RunClock.alarming == true && RunClock.alarmset == true) {	//if theres an alarm and youre editing, shut the alarm off
+		} else if (RunClock.alarmisset == true && RunClock.alarming == true && RunClock.alarmset == true) {	//if theres an alarm and youre editing, shut the alarm off
 			audio.PlayOneShot (shutdownsound, 8f);
 			RunClock.alarming = false;
 			RunClock.alarmisset = false;
-		} else if (RunClock.alarmisset == isOn && RunClock.alarming == true && RunClock.alarmset == false) {	//if theres an alarm, but you arent looking at the time, dont shut off the alarm
+		} else if (RunClock.alarmisset == true && RunClock.alarming == true && RunClock.alarmset == false) {	//if theres an alarm, but you arent looking at the time, dont shut off the alarm
 			audio.PlayOneShot(slackersound, 1f);
 			RunClock.alarming = false;
 		}
